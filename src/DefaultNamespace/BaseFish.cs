@@ -1,0 +1,13 @@
+namespace DefaultNamespace
+{
+    /// <summary>
+    /// A fish that begins in DefaultFishMovementState.
+    /// </summary>
+    public class BaseFish : Fish
+    {
+        protected override FishState DefaultFishMovementState()
+        {
+            return new DefaultFishMovementState(this);
+        }
+    }
+}

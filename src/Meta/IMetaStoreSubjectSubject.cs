@@ -1,0 +1,13 @@
+namespace Meta
+{
+    public interface IMetaStoreSubjectSubject
+    {
+        /// <summary>
+        /// Raised once the store has closed.
+        /// </summary>
+        void RegisterToMetaStoreClosed(MetaStoreClosed handler);
+        void UnRegisterToMetaStoreClosed(MetaStoreClosed handler);
+
+        public delegate void MetaStoreClosed();
+    }
+}

@@ -1,0 +1,21 @@
+using Meta;
+
+namespace UI
+{
+    public interface IMetaStoreViewSubject
+    {
+        /// <summary>
+        /// Raised when the store's close button is clicked.
+        /// </summary>
+        void RegisterToMetaStoreClosedClicked(MetaStoreCloseCLicked handler);
+        void UnRegisterToMetaStoreClosedClicked(MetaStoreCloseCLicked handler);
+
+        /// <summary>
+        /// Handlers receive the store option that was clicked.
+        /// </summary>
+        void RegisterToOptionClicked(MetaStoreOptionClicked handler);
+        void UnRegisterToOptionClicked(MetaStoreOptionClicked handler);
+        public delegate void MetaStoreCloseCLicked();
+        public delegate void MetaStoreOptionClicked(BaseMetaShopOption shopOption);
+    }
+}
