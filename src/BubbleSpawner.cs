@@ -38,6 +38,21 @@ public class BubbleSpawner : MonoBehaviour, IOxygenSubject
         InputProxyDispatcher.RegisterToMovementInput(PlayerMovedHandler);
     }
 
+    /// <summary>
+    /// Adds the bought upgrades to the sizes and the starting tank and takes them off the drain
+    /// rates.
+    /// </summary>
+    public void Init(PlayerMetaUpgradesData upgradesData)
+    {
+        _minMagnitude += upgradesData.IncreaseMinBubbleSize.Value;
+        _maxMagnitude += upgradesData.IncreaseMaxBubbleSize.Value;
+        _startingOxygenTank += upgradesData.IncreasedStartingOxygenTank.Value;
+        _bubblesOxygenTankDecreaseRate -= upgradesData.SlowBubblesOxygenTankDecreaseRate.Value;
+        _movementOxygenTankDecreaseRate -= upgradesData.SlowMovementOxygenTankDecreaseRate.Value;
+        _currentMagnitude = _minMagnitude;
+        _currentOxygenLevel = _startingOxygenTank;
+    }
+
     private void Start()
     {
         // Start runs after every Awake, so subscribers added in other Awake methods receive the

@@ -19,6 +19,7 @@ public class PreInstaller : MonoBehaviour
     [SerializeField] private DefaultNamespace.Player _player;
     [SerializeField] private MetaStoreController _metaStoreController;
     [SerializeField] private RunEndedView _runEndedView;
+    [SerializeField] private SpawnerManager _spawnerManager;
     /// <summary>
     /// Wires the scene's controllers in Awake; every serialized reference must be assigned or the
     /// matching Init throws.
@@ -28,6 +29,7 @@ public class PreInstaller : MonoBehaviour
         // This one instance feeds score, the store's upgrade data and the run end controller, so
         // earned and spent points share it.
         var playerMetaUpgradesData = PlayerData.GetInstance();
+        _bubbleSpawner.Init(playerMetaUpgradesData.UpgradesData);
         _oxygenController.Init(_bubbleSpawner);
         _scoreController.Init(_captureController, playerMetaUpgradesData);
         _metaStoreController.Init(playerMetaUpgradesData.UpgradesData);
@@ -37,5 +39,6 @@ public class PreInstaller : MonoBehaviour
         // view.
         _captureToggler.Init(runEndController);
         _runEndedView.Init(_metaStoreController);
+        _spawnerManager.Init(_player);
     }
 }
