@@ -48,8 +48,8 @@ namespace SceneManagement
 
         private void OnOxygenChanged(float delta, float currentValue, float normalizedValue)
         {
-            // Any update that leaves oxygen at or below zero ends the run, so a second such update
-            // would end it again.
+            // The first update that leaves oxygen at or below zero ends the run; EndRun stops
+            // listening, so later updates in the same frame do not end it again.
             if (currentValue <= 0f)
             {
                 EndRun();
@@ -61,6 +61,7 @@ namespace SceneManagement
             // Input is stopped first so the player cannot act behind the run-ended screen; it is
             // turned back on only in OnMetaStoreClosed.
             Infra.InputProxyDispatcher.SetInputDispatchState(false);
+            _oxygenSubject?.UnRegisterToOxygenChangedEvent(OnOxygenChanged);
             
             // The best score is updated before the run's score is banked; CurrentScore is cleared
             // only when the store closes.
