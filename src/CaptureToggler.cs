@@ -48,8 +48,7 @@ public class CaptureToggler : MonoBehaviour
 
     void HandleCaptureTogglePressed()
     {
-        _isOn = !_isOn;
-        Toggle(_isOn);
+        Toggle(!_isOn);
     }
 
     private void Toggle(bool isOn)
@@ -60,6 +59,7 @@ public class CaptureToggler : MonoBehaviour
             return;
         }
         captureView.SetActive(isOn);
+        _isOn = isOn;
 
         // CaptureController ignores capture input while this is false, so pictures are only
         // possible with the view open.
