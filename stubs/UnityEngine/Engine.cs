@@ -324,7 +324,11 @@ namespace UnityEngine
     {
         public static void Log(object message) => Console.WriteLine(message);
 
-        public static void LogException(Exception exception) => Console.Error.WriteLine(exception);
+        public static void LogException(Exception exception)
+        {
+            var trace = exception.StackTrace?.Split('\n')[0].Trim();
+            Console.Error.WriteLine($"{exception.GetType().Name}: {exception.Message}\n  {trace}");
+        }
 
         public static void DrawRay(Vector3 start, Vector3 dir, Color color, float duration)
         {
