@@ -19,7 +19,7 @@ namespace UnityEngine
         public static implicit operator bool(Object o) => !IsNull(o);
         public override bool Equals(object other) => other is Object o ? this == o : other is null && IsNull(this);
         public override int GetHashCode() => System.Runtime.CompilerServices.RuntimeHelpers.GetHashCode(this);
-        public override string ToString() => name;
+        public override string ToString() => destroyed ? "null" : name;
 
         internal Object ShallowCopy() => (Object)MemberwiseClone();
 
