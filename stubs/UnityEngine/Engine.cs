@@ -271,7 +271,6 @@ namespace UnityEngine
 
     public enum KeyCode
     {
-        None = 0,
         Space = 32,
         Q = 113,
         Mouse0 = 323,
@@ -310,8 +309,7 @@ namespace UnityEngine
     public enum CursorLockMode
     {
         None,
-        Locked,
-        Confined
+        Locked
     }
 
     public static class Cursor

@@ -16,7 +16,6 @@ namespace UnityEngine
 
     public abstract class Collider : Component
     {
-        public bool enabled { get; set; } = true;
         public abstract Bounds bounds { get; }
     }
 
@@ -49,7 +48,7 @@ namespace UnityEngine
     public static class Physics
     {
         private static IEnumerable<SphereCollider> Active() =>
-            Engine.objects.Where(o => o.activeInHierarchy).SelectMany(o => o.components.OfType<SphereCollider>()).Where(c => c.enabled && !c.destroyed).ToList();
+            Engine.objects.Where(o => o.activeInHierarchy).SelectMany(o => o.components.OfType<SphereCollider>()).Where(c => !c.destroyed).ToList();
 
         public static Collider[] OverlapSphere(Vector3 position, float radius, int layerMask)
         {
@@ -91,7 +90,6 @@ namespace UnityEngine
 
     public class Renderer : Component
     {
-        public bool enabled { get; set; } = true;
         public virtual Bounds bounds => new Bounds(transform.position, transform.lossyScale);
     }
 
