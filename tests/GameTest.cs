@@ -66,6 +66,9 @@ public abstract class GameTest
 
     protected static string Text(string name) => Get(name).GetComponent<TextMeshProUGUI>().text;
 
+    /// <summary>The price shown on the store's row, counted from 1.</summary>
+    protected static string Price(int row) => All().Where(o => o.name == "Price").ElementAt(row - 1).GetComponent<TextMeshProUGUI>().text;
+
     protected static void Click(string name, int nth = 1)
     {
         All().Where(o => o.name == name && o.activeInHierarchy).ElementAt(nth - 1).GetComponent<Button>().onClick.Invoke();

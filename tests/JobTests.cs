@@ -170,7 +170,7 @@ public class JobTests : GameTest
 
         Click("BuyButton", 3);
         Assert.Equal("50", Text("Balance"));
-        Assert.Equal("150", All().Where(o => o.name == "Price").ElementAt(2).GetComponent<TMPro.TextMeshProUGUI>().text);
+        Assert.Equal("150", Price(3));
 
         Click("CloseStoreButton");
         Assert.Equal("0", Text("Score"));

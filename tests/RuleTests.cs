@@ -1,6 +1,5 @@
 using System.Linq;
 using Infra;
-using TMPro;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using Xunit;
@@ -8,8 +7,6 @@ using Xunit;
 /// <summary>The rules and error paths that the jobs rest on.</summary>
 public class RuleTests : GameTest
 {
-    private static string Price(int row) => All().Where(o => o.name == "Price").ElementAt(row - 1).GetComponent<TextMeshProUGUI>().text;
-
     [Fact]
     public void PricesRiseWithEachPurchaseAndATooDearRowDoesNothing()
     {
