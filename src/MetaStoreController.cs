@@ -19,13 +19,13 @@ public class MetaStoreController : MonoBehaviour, IMetaStoreSubjectSubject
     
     private void Awake()
     {
-        // View events are subscribed here, before Init; Init must run before OnDisable, which uses
-        // the upgrades data.
+        // View events are subscribed here, before Init, and released in OnDestroy; Init must run
+        // before OnDestroy, which uses the upgrades data.
         _metaStoreView.RegisterToMetaStoreClosedClicked(HandleMetaStoreClosed);
         _metaStoreView.RegisterToOptionClicked(HandleOptionClicked);
     }
 
-    private void OnDisable()
+    private void OnDestroy()
     {
         _playerMetaUpgradesData.UnRegisterToBalanceChangedEvent(HandleBalanceChanged);
         _metaStoreView.UnRegisterToMetaStoreClosedClicked(HandleMetaStoreClosed);

@@ -161,9 +161,15 @@ public class JobTests : GameTest
     [Fact]
     public void TheStoreSellsAnUpgradeForTheNextRun()
     {
+        var store = Find<MetaStoreController>();
+        store.enabled = false;
+        store.enabled = true;
         Data.UpgradesData.TotalScore = 150;
         EndRun();
         Click("ToShopButton");
+        Find<UI.RunEndedView>().Show(0, 0);
+        Click("ToShopButton");
+        Assert.False(Get("RunEnded").activeSelf);
         Assert.True(Get("MetaStore").activeSelf);
         Assert.Equal(5, Count("StoreOption(Clone)"));
         Assert.Equal("150", Text("Balance"));

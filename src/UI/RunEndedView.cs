@@ -17,7 +17,7 @@ namespace UI{
         public void Init(MetaStoreController metaStoreController){
             _metaStoreController = metaStoreController;
         }
-        private void Start(){
+        private void OnEnable(){
             _toShopButton.onClick.AddListener(TransitionToShop);
         }
 
