@@ -1,4 +1,6 @@
+using System;
 using System.Collections.Generic;
+using System.IO;
 using System.Linq;
 using Fish;
 using Infra;
@@ -76,6 +78,23 @@ public abstract class GameTest
 
     /// <summary>Keeps FishSpawnerManager from adding spawners, so that only the placed one spawns.</summary>
     protected static void OnlyPlacedSpawner() => Find<FishSpawnerManager>().enabled = false;
+
+    /// <summary>Runs the frames and returns what was printed to standard error meanwhile.</summary>
+    protected static string ErrorsWhile(Action run)
+    {
+        var errors = new StringWriter();
+        var previous = Console.Error;
+        Console.SetError(errors);
+        try
+        {
+            run();
+        }
+        finally
+        {
+            Console.SetError(previous);
+        }
+        return errors.ToString();
+    }
 
     /// <summary>Holds Space until the oxygen runs out and the run ends, then releases it.</summary>
     protected static void EndRun()

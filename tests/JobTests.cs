@@ -212,21 +212,14 @@ public class JobTests : GameTest
     {
         OnlyPlacedSpawner();
         Frames(10);
-        var errors = new StringWriter();
-        var previous = Console.Error;
-        Console.SetError(errors);
-        try
+        string errors = ErrorsWhile(() =>
         {
             SceneManager.LoadScene("Game");
             OnlyPlacedSpawner();
             Frames(90);
-        }
-        finally
-        {
-            Console.SetError(previous);
-        }
+        });
         Assert.InRange(Count("Fish(Clone)"), 2, 3);
-        Assert.Equal("", errors.ToString());
+        Assert.Equal("", errors);
     }
 
     [Fact]

@@ -138,5 +138,10 @@ public class RuleTests : GameTest
         var fled = fish.position;
         Frames(100);
         Assert.NotEqual(fled, fish.position);
+
+        player.position = fish.position + new Vector3(0, 0, -2.5f);
+        Frames(2);
+        Object.Destroy(fish.gameObject);
+        Assert.Equal("", ErrorsWhile(() => Frames(60)));
     }
 }

@@ -155,6 +155,7 @@ namespace DefaultNamespace
     {
         private Player player;
         private FishDefaultMovementSettings Settings;
+        private bool hasExited;
 
         public FishRunningAwayState(BaseFish fish, Player player) : base(fish)
         {
@@ -163,15 +164,18 @@ namespace DefaultNamespace
         }
 
         /// <summary>
-        /// Keeps fleeing while the player stays within the threshold, then hands back to wandering.
+        /// Keeps fleeing while the player stays within the threshold, then hands back to wandering;
+        /// stops once the state has exited, as when the fish is destroyed.
         /// </summary>
         public override async void Enter()
         {
             await RunAway();
+            if (hasExited) return;
             float distance = (player.transform.position - fish.transform.position).magnitude;
             while (distance <= Settings.RunAwayThreshold)
             {
                 await RunAway();
+                if (hasExited) return;
                 distance = (player.transform.position - fish.transform.position).magnitude;
             }
             
@@ -190,6 +194,7 @@ namespace DefaultNamespace
         
         public override void Exit()
         {
+            hasExited = true;
         }
 
         private Vector3 GetRunAwayTarget()
