@@ -49,9 +49,9 @@ namespace DefaultNamespace
         
             Vector3 movement = forward * vertical + right * horizontal;
         
-            // Uses the fixed timestep, so the step size assumes the handler runs once per physics
-            // tick.
-            var positionSwitch = _rigidbody.position + movement * (moveSpeed * Time.fixedDeltaTime);
+            // The handler runs once a frame from the dispatcher's Update, so the step is scaled by
+            // the frame time.
+            var positionSwitch = _rigidbody.position + movement * (moveSpeed * Time.deltaTime);
 
             // Moves that would take the diver below height 1 are dropped entirely, not clamped.
             if (positionSwitch.y >= 1)
