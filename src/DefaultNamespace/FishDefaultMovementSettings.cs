@@ -7,7 +7,7 @@ namespace DefaultNamespace
     public class FishDefaultMovementSettings : FishMovementSettings
     {
         /// <summary>
-        /// Multiplied by the waypoint count to give the whole path tween length.
+        /// Multiplied by the segment count, the waypoints less one, to give the path tween length.
         /// </summary>
         [Tooltip("the time between each waypoint")]
         public float minPathDuration = 3f;

@@ -40,6 +40,7 @@ namespace DefaultNamespace
         private Player player;
 
         private Tween activeTween;
+        private Tween rotateTween;
         public DefaultFishMovementState(BaseFish fish) : base(fish)
         {
             settings = fish.movementSettings as FishDefaultMovementSettings;
@@ -82,9 +83,9 @@ namespace DefaultNamespace
             while (!ct.IsCancellationRequested)
             {
                 Vector3[] waypoints = GetWaypoints(fish.transform.position, Random.Range(3,6));
-                // Subtraction binds after the multiply: 4 waypoints at 5 seconds each give 19
-                // seconds.
-                float duration = Random.Range(settings.minPathDuration, settings.maxPathDuration) * waypoints.Length - 1;
+                // The time between waypoints times the segment count: 4 waypoints at 5 seconds
+                // each give 15 seconds.
+                float duration = Random.Range(settings.minPathDuration, settings.maxPathDuration) * (waypoints.Length - 1);
                 
                 activeTween = fish.transform.DOPath(waypoints, duration, PathType.CatmullRom).SetEase(Ease.InOutSine).OnWaypointChange((value) =>
                 {
@@ -143,11 +144,11 @@ namespace DefaultNamespace
 
         private void RotateToTarget(Vector3 target)
         {
-            DOTween.Kill("woomp");
+            rotateTween?.Kill();
             
             var lookRotation = Quaternion.LookRotation(target - fish.transform.position);
             // The extra 90 degree yaw assumes the fish model faces along its local x axis.
-            fish.transform.DORotateQuaternion(lookRotation * Quaternion.Euler(0f, 90, 0f), 1f).SetEase(Ease.InOutSine);
+            rotateTween = fish.transform.DORotateQuaternion(lookRotation * Quaternion.Euler(0f, 90, 0f), 1f).SetEase(Ease.InOutSine);
         }
     }
 

@@ -35,6 +35,7 @@ namespace DefaultNamespace
         public Transform Transform { get; private set; }
 
         private bool isSpawning;
+        private int spawnLoop;
 
         private void Start()
         {
@@ -68,7 +69,9 @@ namespace DefaultNamespace
         
         private async UniTask SpawnFish()
         {
-            while (isSpawning)
+            // A loop started by a later ActivateSpawner supersedes this one.
+            int loop = ++spawnLoop;
+            while (isSpawning && loop == spawnLoop)
             {
                 // The upper bound gets +1 because the integer overload of Random.Range excludes
                 // its max, so both configured counts can occur.
@@ -114,7 +117,7 @@ namespace DefaultNamespace
         
             Matrix4x4 oldMatrix = Gizmos.matrix;
         
-            Gizmos.matrix = Matrix4x4.TRS(transform.position, transform.rotation, transform.localScale);
+            Gizmos.matrix = Matrix4x4.TRS(transform.position, Quaternion.identity, Vector3.one);
         
             // The sizes are half-extents, so the gizmo mesh is doubled to match the spawn
             // ellipsoid.
