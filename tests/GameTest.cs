@@ -79,7 +79,7 @@ public abstract class GameTest
     /// <summary>Keeps FishSpawnerManager from adding spawners, so that only the placed one spawns.</summary>
     protected static void OnlyPlacedSpawner() => Find<FishSpawnerManager>().enabled = false;
 
-    /// <summary>Runs the frames and returns what was printed to standard error meanwhile.</summary>
+    /// <summary>Runs the action and returns what was printed to standard error meanwhile.</summary>
     protected static string ErrorsWhile(Action run)
     {
         var errors = new StringWriter();
