@@ -23,7 +23,7 @@ namespace Infra
         private static event OnCapturePressed _capturePressed;
         
         public delegate void OnBlowBubblePressed();
-        private static event OnBlowBubbleHeld _blowBubblePressed;
+        private static event OnBlowBubblePressed _blowBubblePressed;
         
         public delegate void OnBlowBubbleHeld();
         private static event OnBlowBubbleHeld _blowBubbleHeld;
@@ -93,12 +93,12 @@ namespace Infra
             _capturePressed -= handler;
         }
         
-        public static void RegisterToBlowBubblePressed(OnBlowBubbleHeld handler)
+        public static void RegisterToBlowBubblePressed(OnBlowBubblePressed handler)
         {
             _blowBubblePressed += handler;
         }
 
-        public static void UnregisterToBlowBubblePressed(OnBlowBubbleHeld handler)
+        public static void UnregisterToBlowBubblePressed(OnBlowBubblePressed handler)
         {
             _blowBubblePressed -= handler;
         }
