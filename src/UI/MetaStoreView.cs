@@ -27,12 +27,12 @@ namespace UI
         [ItemCanBeNull]
         private List<StoreOptionView> _storeOptionViews;
         
-        private event IMetaStoreViewSubject.MetaStoreCloseCLicked OnCloseClicked;
+        private event IMetaStoreViewSubject.MetaStoreCloseClicked OnCloseClicked;
         private event IMetaStoreViewSubject.MetaStoreOptionClicked OnOptionClicked;
         
         private void Awake()
         {
-            _closeButton.onClick.AddListener(HandleCLoseCLicked);
+            _closeButton.onClick.AddListener(HandleCloseClicked);
         }
         
         public void Show(MetaStoreConfig config, PlayerMetaUpgradesData playerMetaUpgradesData)
@@ -83,12 +83,12 @@ namespace UI
             _currentBalance.text = balance.ToString();
         }
 
-        public void RegisterToMetaStoreClosedClicked(IMetaStoreViewSubject.MetaStoreCloseCLicked handler)
+        public void RegisterToMetaStoreClosedClicked(IMetaStoreViewSubject.MetaStoreCloseClicked handler)
         {
             OnCloseClicked += handler;
         }
 
-        public void UnRegisterToMetaStoreClosedClicked(IMetaStoreViewSubject.MetaStoreCloseCLicked handler)
+        public void UnRegisterToMetaStoreClosedClicked(IMetaStoreViewSubject.MetaStoreCloseClicked handler)
         {
             OnCloseClicked -= handler;
         }
@@ -107,7 +107,7 @@ namespace UI
         /// The store hides itself before listeners run, so a handler that reloads the scene finds
         /// the in-game UI already turned back on.
         /// </summary>
-        private void HandleCLoseCLicked()
+        private void HandleCloseClicked()
         {
             Hide();
             OnCloseClicked?.Invoke();
