@@ -25,11 +25,11 @@ namespace DefaultNamespace
 
         private void Update()
         {
-            // Mouse Y drives pitch and Mouse X drives yaw, despite the parameter names.
-            float horizontal = Input.GetAxis("Mouse Y");
-            float vertical = Input.GetAxis("Mouse X");
+            // Mouse Y drives pitch and Mouse X drives yaw.
+            float pitch = Input.GetAxis("Mouse Y");
+            float yaw = Input.GetAxis("Mouse X");
         
-            handleCameraRotation(horizontal, vertical);
+            handleCameraRotation(pitch, yaw);
         }
 
         private void Awake()
@@ -51,22 +51,22 @@ namespace DefaultNamespace
         
             // The handler runs once a frame from the dispatcher's Update, so the step is scaled by
             // the frame time.
-            var positionSwitch = _rigidbody.position + movement * (moveSpeed * Time.deltaTime);
+            var newPosition = _rigidbody.position + movement * (moveSpeed * Time.deltaTime);
 
             // Moves that would take the diver below height 1 are dropped entirely, not clamped.
-            if (positionSwitch.y >= 1)
+            if (newPosition.y >= 1)
             {
-                _rigidbody.MovePosition(positionSwitch);
+                _rigidbody.MovePosition(newPosition);
             }
         }
 
-        private void handleCameraRotation(float horizontal, float vertical)
+        private void handleCameraRotation(float pitch, float yaw)
         {
-            _xRotation -= horizontal;
+            _xRotation -= pitch;
             // Pitch and yaw are both held within plus or minus rotationLimit degrees.
             _xRotation = Mathf.Clamp(_xRotation, -rotationLimit, rotationLimit);
         
-            _yRotation += vertical;
+            _yRotation += yaw;
             _yRotation = Mathf.Clamp(_yRotation, -rotationLimit, rotationLimit);
 
             cameraTransform.localRotation = Quaternion.Euler(_xRotation, _yRotation, 0f);
