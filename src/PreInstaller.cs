@@ -28,12 +28,12 @@ public class PreInstaller : MonoBehaviour
     {
         // This one instance feeds score, the store's upgrade data and the run end controller, so
         // earned and spent points share it.
-        var playerMetaUpgradesData = PlayerData.GetInstance();
-        _bubbleSpawner.Init(playerMetaUpgradesData.UpgradesData);
+        var playerData = PlayerData.GetInstance();
+        _bubbleSpawner.Init(playerData.UpgradesData);
         _oxygenController.Init(_bubbleSpawner);
-        _scoreController.Init(_captureController, playerMetaUpgradesData);
-        _metaStoreController.Init(playerMetaUpgradesData.UpgradesData);
-        runEndController.Init(_bubbleSpawner, _metaStoreController, playerMetaUpgradesData);
+        _scoreController.Init(_captureController, playerData);
+        _metaStoreController.Init(playerData.UpgradesData);
+        runEndController.Init(_bubbleSpawner, _metaStoreController, playerData);
         _albumManager.Init(runEndController);
         // The run end controller acts as the game-state subject whose end event closes the capture
         // view.
