@@ -8,14 +8,14 @@ using UnityEngine.UI;
 /// Store between runs: forwards the view's close click as its own event and spends TotalScore on
 /// upgrade options.
 /// </summary>
-public class MetaStoreController : MonoBehaviour, IMetaStoreSubjectSubject
+public class MetaStoreController : MonoBehaviour, IMetaStoreSubject
 {
     [SerializeField] private MetaStoreConfig _metaStoreConfig;
     [SerializeField] private MetaStoreView _metaStoreView;
 
     private PlayerMetaUpgradesData _playerMetaUpgradesData;
 
-    private event IMetaStoreSubjectSubject.MetaStoreClosed OnMetaStoreClosed; 
+    private event IMetaStoreSubject.MetaStoreClosed OnMetaStoreClosed; 
     
     private void Awake()
     {
@@ -42,12 +42,12 @@ public class MetaStoreController : MonoBehaviour, IMetaStoreSubjectSubject
         _metaStoreView.Show(_metaStoreConfig, _playerMetaUpgradesData);
     }
     
-    public void RegisterToMetaStoreClosed(IMetaStoreSubjectSubject.MetaStoreClosed handler)
+    public void RegisterToMetaStoreClosed(IMetaStoreSubject.MetaStoreClosed handler)
     {
         OnMetaStoreClosed += handler;
     }
     
-    public void UnRegisterToMetaStoreClosed(IMetaStoreSubjectSubject.MetaStoreClosed handler)
+    public void UnRegisterToMetaStoreClosed(IMetaStoreSubject.MetaStoreClosed handler)
     {
         OnMetaStoreClosed -= handler;
     }

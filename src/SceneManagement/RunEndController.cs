@@ -14,15 +14,15 @@ namespace SceneManagement
 
         private IGameStateSubject.GameEndedEvent _gameEndedEvent;
         private IOxygenSubject _oxygenSubject;
-        private IMetaStoreSubjectSubject _metaStoreSubjectSubject;
+        private IMetaStoreSubject _metaStoreSubject;
 
         private Meta.PlayerData _playerData;
         
         /// <summary>
         /// oxygenSubject may be null, in which case no run ends from oxygen;
-        /// metaStoreSubjectSubject must not be null.
+        /// metaStoreSubject must not be null.
         /// </summary>
-        public void Init(IOxygenSubject oxygenSubject, IMetaStoreSubjectSubject metaStoreSubjectSubject, Meta.PlayerData playerData)
+        public void Init(IOxygenSubject oxygenSubject, IMetaStoreSubject metaStoreSubject, Meta.PlayerData playerData)
         {
             if (oxygenSubject != null)
             {
@@ -30,20 +30,20 @@ namespace SceneManagement
             }
 
             _oxygenSubject = oxygenSubject;
-            _metaStoreSubjectSubject = metaStoreSubjectSubject;
-            _metaStoreSubjectSubject.RegisterToMetaStoreClosed(OnMetaStoreClosed);
+            _metaStoreSubject = metaStoreSubject;
+            _metaStoreSubject.RegisterToMetaStoreClosed(OnMetaStoreClosed);
 
             _playerData = playerData;
         }
 
         /// <summary>
-        /// _metaStoreSubjectSubject is used without a null check, so Init must run before this
+        /// _metaStoreSubject is used without a null check, so Init must run before this
         /// object is disabled.
         /// </summary>
         private void OnDisable()
         {
             _oxygenSubject?.UnRegisterToOxygenChangedEvent(OnOxygenChanged);
-            _metaStoreSubjectSubject.UnRegisterToMetaStoreClosed(OnMetaStoreClosed);
+            _metaStoreSubject.UnRegisterToMetaStoreClosed(OnMetaStoreClosed);
         }
 
         private void OnOxygenChanged(float delta, float currentValue, float normalizedValue)

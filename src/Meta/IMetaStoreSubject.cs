@@ -1,6 +1,6 @@
 namespace Meta
 {
-    public interface IMetaStoreSubjectSubject
+    public interface IMetaStoreSubject
     {
         /// <summary>
         /// Raised once the store has closed.
