@@ -16,13 +16,13 @@ namespace SceneManagement
         private IOxygenSubject _oxygenSubject;
         private IMetaStoreSubject _metaStoreSubject;
 
-        private Meta.PlayerData _playerData;
+        private PlayerData _playerData;
         
         /// <summary>
         /// oxygenSubject may be null, in which case no run ends from oxygen;
         /// metaStoreSubject must not be null.
         /// </summary>
-        public void Init(IOxygenSubject oxygenSubject, IMetaStoreSubject metaStoreSubject, Meta.PlayerData playerData)
+        public void Init(IOxygenSubject oxygenSubject, IMetaStoreSubject metaStoreSubject, PlayerData playerData)
         {
             if (oxygenSubject != null)
             {
