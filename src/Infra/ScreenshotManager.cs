@@ -33,7 +33,7 @@ namespace Infra
         /// </summary>
         public void TakeScreenshot(float duration)
         {
-            flashImage.color = new Color(1, 1, 1, 1);
+            flashImage.color = Color.white;
             flashImage.DOFade(0, duration * 0.9f);
 
             // ReadPixels reads from the active render texture, so the camera's target must be
