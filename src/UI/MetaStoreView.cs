@@ -74,7 +74,7 @@ namespace UI
 
         public void Hide()
         {
-            _inGameUi.gameObject.SetActive(true);
+            _inGameUi.SetActive(true);
             gameObject.SetActive(false);
         }
 
