@@ -17,8 +17,7 @@ public class OxygenView : MonoBehaviour
         // Maps the 0..1 level onto the dial angle, e.g. min 0 and max 180 at half a tank gives 90
         // degrees.
         float eulerangle = Mathf.Lerp(minOxygen, maxOxygen, normalizedOxygenLevel);
-        var vx = new Vector3(transform.eulerAngles.x, transform.eulerAngles.y, eulerangle);
-        transform.DORotate(vx, 1.0f).SetEase(Ease.Linear);
+        transform.DORotate(new Vector3(transform.eulerAngles.x, transform.eulerAngles.y, eulerangle), 1.0f).SetEase(Ease.Linear);
     }
 
     /// <summary>
