@@ -129,12 +129,12 @@ namespace DefaultNamespace
             
             float lerp = Random.Range(0f, 1f);
             // Height is offset from the fish's current y, not from the previous waypoint.
-            float sin = Mathf.Lerp(sine1, sine2, lerp) + fish.transform.position.y;
+            float height = Mathf.Lerp(sine1, sine2, lerp) + fish.transform.position.y;
             // Each waypoint moves speed units along x in the current direction.
-            var leftTarget = from + new Vector3((int)CurrentMoveDirection * settings.speed, 0f, 0f);
-            leftTarget.y = sin;
+            var target = from + new Vector3((int)CurrentMoveDirection * settings.speed, 0f, 0f);
+            target.y = height;
             
-            return leftTarget;
+            return target;
         }
 
         private void FlipDirection()
