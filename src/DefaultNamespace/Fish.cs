@@ -49,9 +49,9 @@ namespace DefaultNamespace
             // are left as they are.
             float yRotation = currentState.CurrentMoveDirection == MoveDirection.Right ? 180 : 0;
 
-            Quaternion tempQ = transform.rotation;
-            tempQ.eulerAngles = new Vector3(tempQ.eulerAngles.x, yRotation, tempQ.eulerAngles.z);
-            transform.rotation = tempQ;
+            Quaternion rotation = transform.rotation;
+            rotation.eulerAngles = new Vector3(rotation.eulerAngles.x, yRotation, rotation.eulerAngles.z);
+            transform.rotation = rotation;
         }
         
         /// <summary>
